@@ -209,7 +209,7 @@ int checkMod10(const std::string& value)
 
 } // namespace
 
-#pragma region Toolkit
+// ---- Toolkit
 
 EXPORT int OpenToolkitLibrary(void** toolkit, const char16_t* name, int)
 {
@@ -322,9 +322,8 @@ EXPORT int ImGBarcodeSetLineScanningAlgorithm(void* h, int v) { return h ? set(h
 EXPORT int ImGBarcodeGetGlobalRecognitionMode(void* h, int* v) { return get(h, h ? S(h).globalRecognition : 0, v); }
 EXPORT int ImGBarcodeSetGlobalRecognitionMode(void* h, int v) { return h ? set(h, S(h).globalRecognition, v, 0, 1) : fail(h, INVALID); }
 
-#pragma endregion
 
-#pragma region Reader settings
+// ---- Reader settings
 
 #define SETTING(GET, SET, FIELD, LOW, HIGH) \
 	EXPORT int GET(void* h, int* v) { return get(h, h ? S(h).FIELD : 0, v); } \
@@ -367,9 +366,8 @@ EXPORT int IGGetBarcodeReaderPerformance(void* h, const char16_t** performance)
 	return OK;
 }
 
-#pragma endregion
 
-#pragma region Scanning
+// ---- Scanning
 
 // Scans the pixels for the enabled symbologies and keeps what is found for the result getters.
 EXPORT int IGProcessResourceEx(void* h, int height, int width, int stride, int negative, const uint8_t* pixels,
@@ -453,7 +451,7 @@ EXPORT int IGProcessResourceEx(void* h, int height, int width, int stride, int n
 			f.type = sym->bit;
 			f.value = r.text();
 			if (!s.controlChars)
-				f.value.erase(std::remove_if(f.value.begin(), f.value.end(), [](char c) { return (c >= 0 && c < 0x20) || c == 0x7F; }), f.value.end());
+				f.value.erase(std::remove_if(f.value.begin(), f.value.end(), [](char c) { return uint8_t(c) < 0x20 || c == 0x7F; }), f.value.end());
 			f.name = ToString(r.format());
 			b->results.push_back(f);
 		}
@@ -475,9 +473,8 @@ EXPORT int IGProcessGDIResource(void* h, void*, int* count)
 	return fail(h, INVALID);
 }
 
-#pragma endregion
 
-#pragma region Results
+// ---- Results
 
 static const Found* result(void* h, int index)
 {
@@ -512,9 +509,8 @@ RESULT(IGGetBarcodeResultName, COMMA const char** v, *v = f->name.c_str())
 RESULT(IGGetBarcodeResultChar, COMMA int i COMMA char16_t* v, if (i < 0 || i >= int(f->value.size())) return fail(h, INVALID); *v = uint8_t(f->value[i]))
 RESULT(IGGetBarcodeResultByte, COMMA int i COMMA uint8_t* v, if (i < 0 || i >= int(f->value.size())) return fail(h, INVALID); *v = uint8_t(f->value[i]))
 
-#pragma endregion
 
-#pragma region Writers
+// ---- Writers
 
 EXPORT int ImGearBcWriterCreate(void* barcode, void** writer)
 {
@@ -621,4 +617,3 @@ EXPORT int ImGearBcWritergetModules(void* h, uint8_t* modules, int length)
 	return OK;
 }
 
-#pragma endregion

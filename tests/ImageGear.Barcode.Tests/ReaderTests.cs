@@ -23,6 +23,7 @@ namespace ImageGear.Barcode.Tests
 				ImGearBarcodeResult result = Assert.Single(barcode.Reader.Analyze(page));
 				Assert.Equal(Notice + "CODE-128", result.BarcodeValue);
 				Assert.Equal(Encoding.ASCII.GetBytes(Notice + "CODE-128"), result.BarcodeDataAsByte);
+				Assert.Equal("CODE-128".ToCharArray(), result.BarcodeDataAsChar);
 				Assert.Equal(8, result.Length);
 				Assert.Equal(ImGearBarcodeType.Code128Barcode, result.BarcodeType);
 				Assert.Equal("Code128", result.BarcodeName);

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using ImageGear.Core;
+using Internals;
 using Xunit;
 
 namespace ImageGear.Barcode.Tests
@@ -69,6 +71,20 @@ namespace ImageGear.Barcode.Tests
 				Assert.Throws<ImGearException>(() => barcode.Reader.MaximumBarcodes = 0);
 				Assert.Throws<ImGearException>(() => barcode.Reader.InkColor = (ImGearBarcodeInkColorInfo)5);
 				Assert.Equal(100, barcode.Reader.MaximumBarcodes);
+			}
+		}
+
+		[Fact]
+		public void TheWorkerIsExtractedFromTheAssemblyIntoItsFolder()
+		{
+			using (new ImGearBarcode())
+			using (Stream resource = typeof(ImGearBarcode).Assembly.GetManifestResourceStream("Barcode.IG19BCW.DLL"))
+			using (MemoryStream worker = new MemoryStream())
+			{
+				resource.CopyTo(worker);
+				string path = new NativeLoader().GetLoadedPath();
+				Assert.StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), path);
+				Assert.Equal(worker.ToArray(), File.ReadAllBytes(path));
 			}
 		}
 

@@ -174,6 +174,20 @@ namespace ImageGear.Barcode
     }
 
     /// <summary>
+    /// Returns Result's value as a char array.
+    /// </summary>
+    ///
+    [SuppressMessage("Microsoft.Performance", "CA1819:PropertiesShouldNotReturnArrays",
+      Justification = "Barcode Xpress historical compatibility")]
+    public Char[] BarcodeDataAsChar
+    {
+      get
+      {
+        return barcodeChars;
+      }
+    }
+
+    /// <summary>
     /// Returns Result's barcode name.
     /// </summary>
     public String BarcodeName
