@@ -30,16 +30,27 @@ class Program
 			pdf417.BarcodeValue = args[0];
 
 			barcode.Writer.BarcodeType = ImGearBarcodeType.Code128Barcode;
-			Show(barcode, barcode.Writer.Create(), Path.Combine(folder, "code128.png"));
+			Show(barcode, barcode.Writer, Path.Combine(folder, "code128.png"));
 			barcode.Writer.BarcodeType = ImGearBarcodeType.QRCodeBarcode;
-			Show(barcode, barcode.Writer.Create(), Path.Combine(folder, "qrcode.png"));
-			Show(barcode, pdf417.Create(), Path.Combine(folder, "pdf417.png"));
+			Show(barcode, barcode.Writer, Path.Combine(folder, "qrcode.png"));
+			Show(barcode, pdf417, Path.Combine(folder, "pdf417.png"));
 		}
 		return 0;
 	}
 
-	static void Show(ImGearBarcode barcode, Bitmap image, string file)
+	static void Show(ImGearBarcode barcode, ImGearBarcodeWriterBase writer, string file)
 	{
+		Bitmap image;
+		try
+		{
+			image = writer.Create();
+		}
+		catch (ImGearException error)
+		{
+			// Such as a value that the symbology cannot hold: BarcodeNotEncodable.
+			Console.WriteLine("{0}: not written: {1}", file, error.Message);
+			return;
+		}
 		using (image)
 			image.Save(file, ImageFormat.Png);
 		using (FileStream stream = File.OpenRead(file))

@@ -17,16 +17,6 @@ namespace ImageGear.Barcode
     private const int LinearBarHeight = 60;
 
     private IntPtr barcodeId;
-    private int workerBarcodeType;
-    private String barcodeValue = String.Empty;
-    private Font textFont = new Font(FontFamily.GenericSansSerif, 10);
-    private Font outsideTextFont = new Font(FontFamily.GenericSansSerif, 10);
-    private ImGearBarcodeShowTextInfo showText;
-    private int enableCheckSum;
-    private int textNotchPercent;
-    private int horizontalTextGap;
-    private int verticalTextGap;
-    private int outsideVerticalTextOffset;
 
     // Barcode Writer Result Settings
     private int symbolWidth;
@@ -54,101 +44,61 @@ namespace ImageGear.Barcode
     /// <summary>
     /// Gets or sets the symbology's bit that is sent to the worker.
     /// </summary>
-    protected int WorkerBarcodeType
-    {
-      get { return workerBarcodeType; }
-      set { workerBarcodeType = value; }
-    }
+    protected int WorkerBarcodeType { get; set; }
 
     /// <summary>
     /// Gets or sets the barcode type to be created.
     /// </summary>
     protected ImGearBarcodeType BarcodeType
     {
-      get { return (ImGearBarcodeType)workerBarcodeType; }
+      get { return (ImGearBarcodeType)WorkerBarcodeType; }
       set { WorkerBarcodeType = (int)value; }
     }
 
     /// <summary>
     /// Gets or sets the value that is written into the barcode.
     /// </summary>
-    public String BarcodeValue
-    {
-      get { return barcodeValue; }
-      set { barcodeValue = value; }
-    }
+    public String BarcodeValue { get; set; } = String.Empty;
 
     /// <summary>
     /// Gets or sets the font used to draw the barcode text below the bars.
     /// </summary>
-    protected Font TextFont
-    {
-      get { return textFont; }
-      set { textFont = value; }
-    }
+    protected Font TextFont { get; set; } = new Font(FontFamily.GenericSansSerif, 10);
 
     /// <summary>
     /// Gets or sets the font used to draw the text above the symbol when ShowText is All.
     /// </summary>
-    protected Font OutsideTextFont
-    {
-      get { return outsideTextFont; }
-      set { outsideTextFont = value; }
-    }
+    protected Font OutsideTextFont { get; set; } = new Font(FontFamily.GenericSansSerif, 10);
 
     /// <summary>
     /// Gets or sets which text is drawn with the barcode.
     /// </summary>
-    protected ImGearBarcodeShowTextInfo ShowText
-    {
-      get { return showText; }
-      set { showText = value; }
-    }
+    protected ImGearBarcodeShowTextInfo ShowText { get; set; }
 
     /// <summary>
     /// Gets or sets whether to compute and write a check digit where the symbology's is optional.
     /// </summary>
-    protected int EnableCheckSum
-    {
-      get { return enableCheckSum; }
-      set { enableCheckSum = value; }
-    }
+    protected int EnableCheckSum { get; set; }
 
     /// <summary>
     /// Gets or sets the percentage of the text height by which the text cuts into the bars.
     /// </summary>
-    protected int TextNotchPercent
-    {
-      get { return textNotchPercent; }
-      set { textNotchPercent = value; }
-    }
+    protected int TextNotchPercent { get; set; }
 
     /// <summary>
     /// Gets or sets a horizontal offset from the centred position of the barcode text.
     /// </summary>
-    protected int HorizontalTextGap
-    {
-      get { return horizontalTextGap; }
-      set { horizontalTextGap = value; }
-    }
+    protected int HorizontalTextGap { get; set; }
 
     /// <summary>
     /// Gets or sets the gap between the bars and the barcode text.
     /// </summary>
-    protected int VerticalTextGap
-    {
-      get { return verticalTextGap; }
-      set { verticalTextGap = value; }
-    }
+    protected int VerticalTextGap { get; set; }
 
     /// <summary>
     /// Gets or sets the gap between the outside text and the symbol below it.
     /// </summary>
-    protected int OutsideVerticalTextOffset
-    {
-      get { return outsideVerticalTextOffset; }
-      set { outsideVerticalTextOffset = value; }
-    }
+    protected int OutsideVerticalTextOffset { get; set; }
 
     /// <summary>
     /// Creates the barcode image from the current settings.
@@ -178,10 +128,10 @@ namespace ImageGear.Barcode
       int ReturnCode = BarcodeNativeApi.ImGearBcWritersetBarcodeType(this.BarcodeId, this.WorkerBarcodeType);
       if (ReturnCode != 0) ErrorReporter.ThrowMappedError(ReturnCode);
 
-      ReturnCode = BarcodeNativeApi.ImGearBcWritersetValue(this.BarcodeId, this.barcodeValue);
+      ReturnCode = BarcodeNativeApi.ImGearBcWritersetValue(this.BarcodeId, this.BarcodeValue);
       if (ReturnCode != 0) ErrorReporter.ThrowMappedError(ReturnCode);
 
-      ReturnCode = BarcodeNativeApi.ImGearBcWritersetCheckSum(this.BarcodeId, this.enableCheckSum);
+      ReturnCode = BarcodeNativeApi.ImGearBcWritersetCheckSum(this.BarcodeId, this.EnableCheckSum);
       if (ReturnCode != 0) ErrorReporter.ThrowMappedError(ReturnCode);
     }
 
@@ -208,21 +158,21 @@ namespace ImageGear.Barcode
       // A linear symbol comes back as one row of modules, which is drawn as bars.
       int barsWidth = symbolWidth * ModuleSize;
       int barsHeight = symbolHeight == 1 ? LinearBarHeight : symbolHeight * ModuleSize;
-      string text = showText == ImGearBarcodeShowTextInfo.Value ? barcodeValue : showText == ImGearBarcodeShowTextInfo.None ? null : textCreated;
-      string outsideText = showText == ImGearBarcodeShowTextInfo.All ? barcodeValue : null;
+      string text = ShowText == ImGearBarcodeShowTextInfo.Value ? BarcodeValue : ShowText == ImGearBarcodeShowTextInfo.None ? null : textCreated;
+      string outsideText = ShowText == ImGearBarcodeShowTextInfo.All ? BarcodeValue : null;
 
       SizeF textSize = SizeF.Empty;
       SizeF outsideSize = SizeF.Empty;
       using (Bitmap probe = new Bitmap(1, 1))
       using (Graphics graphics = Graphics.FromImage(probe))
       {
-        if (text != null) textSize = graphics.MeasureString(text, textFont);
-        if (outsideText != null) outsideSize = graphics.MeasureString(outsideText, outsideTextFont);
+        if (text != null) textSize = graphics.MeasureString(text, TextFont);
+        if (outsideText != null) outsideSize = graphics.MeasureString(outsideText, OutsideTextFont);
       }
 
-      int barsTop = outsideText == null ? 0 : (int)Math.Ceiling(outsideSize.Height) + outsideVerticalTextOffset;
-      int notch = (int)(textSize.Height * textNotchPercent / 100);
-      int textTop = barsTop + barsHeight + verticalTextGap - notch;
+      int barsTop = outsideText == null ? 0 : (int)Math.Ceiling(outsideSize.Height) + OutsideVerticalTextOffset;
+      int notch = (int)(textSize.Height * TextNotchPercent / 100);
+      int textTop = barsTop + barsHeight + VerticalTextGap - notch;
       int width = Math.Max(barsWidth, (int)Math.Ceiling(Math.Max(textSize.Width, outsideSize.Width)));
       int height = Math.Max(barsTop + barsHeight, text == null ? 0 : textTop + (int)Math.Ceiling(textSize.Height));
       int left = (width - barsWidth) / 2;
@@ -238,13 +188,13 @@ namespace ImageGear.Barcode
 
         if (text != null)
         {
-          float textLeft = (width - textSize.Width) / 2 + horizontalTextGap;
+          float textLeft = (width - textSize.Width) / 2 + HorizontalTextGap;
           // The notch clears the bars behind the text where it cuts into them.
           graphics.FillRectangle(Brushes.White, textLeft, textTop, textSize.Width, textSize.Height);
-          graphics.DrawString(text, textFont, Brushes.Black, textLeft, textTop);
+          graphics.DrawString(text, TextFont, Brushes.Black, textLeft, textTop);
         }
         if (outsideText != null)
-          graphics.DrawString(outsideText, outsideTextFont, Brushes.Black, (width - outsideSize.Width) / 2 + horizontalTextGap, 0);
+          graphics.DrawString(outsideText, OutsideTextFont, Brushes.Black, (width - outsideSize.Width) / 2 + HorizontalTextGap, 0);
       }
       return image;
     }
