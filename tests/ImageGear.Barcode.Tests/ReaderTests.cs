@@ -115,7 +115,7 @@ namespace ImageGear.Barcode.Tests
 		}
 
 		[Fact]
-		public void OneBitAnd32BitPagesAreRead()
+		public void OneEightAnd32BitPagesAreRead()
 		{
 			using (ImGearBarcode barcode = new ImGearBarcode())
 			{
@@ -123,6 +123,10 @@ namespace ImageGear.Barcode.Tests
 				ImGearPage oneBit = Pages.Load(Pages.OneBit(image));
 				Assert.Equal(1, oneBit.DIB.BitDepth);
 				Assert.Equal(Notice + "ONE BIT", Assert.Single(barcode.Reader.Analyze(oneBit)).BarcodeValue);
+
+				ImGearPage eightBit = Pages.Load(Pages.EightBit(image));
+				Assert.Equal(8, eightBit.DIB.BitDepth);
+				Assert.Equal(Notice + "ONE BIT", Assert.Single(barcode.Reader.Analyze(eightBit)).BarcodeValue);
 
 				ImGearPage argb = Pages.Load(Pages.Join(PixelFormat.Format32bppArgb, image));
 				Assert.Equal(32, argb.DIB.BitDepth);
