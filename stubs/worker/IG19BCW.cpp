@@ -37,7 +37,7 @@ const Symbology symbologies[] = {
 	{0x20000000, BarcodeFormat::Aztec, 0},
 };
 const int TWO_D = 0x00200000 | 0x00400000 | 0x02000000 | 0x20000000;
-const int CODE39_EXTENDED = 0x00800000, CODE93_EXTENDED = 0x01000000;
+const int CODE39_EXTENDED = 0x00800000;
 
 typedef int (*ErrorCallback)(void* handle);
 ErrorCallback errorCallback = nullptr;
@@ -113,7 +113,6 @@ struct Barcode {
 
 struct Toolkit {
 	std::u16string name;
-	bool evaluation = true;
 	std::vector<Barcode*> barcodes;
 };
 
@@ -152,6 +151,13 @@ int get(void* handle, int field, int* value)
 Settings& S(void* handle)
 {
 	return static_cast<Barcode*>(handle)->settings;
+}
+
+// Sets a reader setting within the range that its field in the stream text gives.
+int setSetting(void* handle, int Settings::*field, int value)
+{
+	const Field* f = std::find_if(std::begin(fields), std::end(fields), [&](const Field& candidate) { return candidate.field == field; });
+	return handle ? set(handle, S(handle).*field, value, f->low, f->high) : fail(handle, INVALID);
 }
 
 std::u16string streamText(const Settings& s)
@@ -238,13 +244,10 @@ EXPORT int ImGBarcodeLicenseGenerateFixedAppendable(void* barcode, int, int, int
 	return fail(barcode, LICENSE_ERROR);
 }
 
-// With no appended licence the toolkit activates in evaluation mode.
+// With no appended licence the toolkit activates in evaluation mode, which restricts nothing.
 EXPORT int ImGBarcodeLicenseActivate(void* barcode, int)
 {
-	if (!barcode)
-		return fail(barcode, INVALID);
-	static_cast<Barcode*>(barcode)->owner->evaluation = true;
-	return OK;
+	return barcode ? OK : fail(barcode, INVALID);
 }
 
 EXPORT int ImGWorkLoaderSetErrorCallback(void*, ErrorCallback callback, int)
@@ -317,28 +320,25 @@ EXPORT int ImGBarcodeSetReaders(void* barcode, const char16_t* readers)
 	return ImGBarcodeReadFromStream(barcode, readers);
 }
 
-EXPORT int ImGBarcodeGetLineScanningAlgorithm(void* h, int* v) { return get(h, h ? S(h).lineScanning : 0, v); }
-EXPORT int ImGBarcodeSetLineScanningAlgorithm(void* h, int v) { return h ? set(h, S(h).lineScanning, v, 0, 0x7FFFFFFF) : fail(h, INVALID); }
-EXPORT int ImGBarcodeGetGlobalRecognitionMode(void* h, int* v) { return get(h, h ? S(h).globalRecognition : 0, v); }
-EXPORT int ImGBarcodeSetGlobalRecognitionMode(void* h, int v) { return h ? set(h, S(h).globalRecognition, v, 0, 1) : fail(h, INVALID); }
-
 
 // ---- Reader settings
 
-#define SETTING(GET, SET, FIELD, LOW, HIGH) \
+#define SETTING(GET, SET, FIELD) \
 	EXPORT int GET(void* h, int* v) { return get(h, h ? S(h).FIELD : 0, v); } \
-	EXPORT int SET(void* h, int v) { return h ? set(h, S(h).FIELD, v, LOW, HIGH) : fail(h, INVALID); }
+	EXPORT int SET(void* h, int v) { return setSetting(h, &Settings::FIELD, v); }
 
-SETTING(IGGetBarcodeReaderBarcodeTypes, IGSetBarcodeReaderBarcodeTypes, types, 0, 0x3FFFFFFF)
-SETTING(IGGetBarcodeReaderFlagValue, IGSetBarcodeReaderFlagValue, checkSum, 0, 1)
-SETTING(IGGetBarcodeReaderMaximumBarcodes, IGSetBarcodeReaderMaximumBarcodes, maximum, 1, 0x7FFFFFFF)
-SETTING(IGGetBarcodeReaderInkColor, IGSetBarcodeReaderInkColor, ink, 0, 2)
-SETTING(IGGetBarcodeReaderNoControlChars, IGSetBarcodeReaderNoControlChars, controlChars, 0, 1)
-SETTING(IGGetBarcodeReaderOrientation, IGSetBarcodeReaderOrientation, orientation, 0, 3)
-SETTING(IGGetBarcodeReaderReturnPossibleBarcode, IGSetBarcodeReaderReturnPossibleBarcode, possible, 0, 1)
-SETTING(IGGetBarcodeReaderOptimizationOnCPU, IGSetBarcodeReaderOptimizationOnCPU, cpu, 0, 1)
-SETTING(IGGetAustralianPostBarcodeReaderCustomDecodeType, IGSetAustralianPostBarcodeReaderCustomDecodeType, australianPost, 0, 3)
-SETTING(IGGetBarcodeReaderScanDistance, IGSetBarcodeReaderScanDistance, scanDistance, 1, 0x7FFFFFFF)
+SETTING(ImGBarcodeGetLineScanningAlgorithm, ImGBarcodeSetLineScanningAlgorithm, lineScanning)
+SETTING(ImGBarcodeGetGlobalRecognitionMode, ImGBarcodeSetGlobalRecognitionMode, globalRecognition)
+SETTING(IGGetBarcodeReaderBarcodeTypes, IGSetBarcodeReaderBarcodeTypes, types)
+SETTING(IGGetBarcodeReaderFlagValue, IGSetBarcodeReaderFlagValue, checkSum)
+SETTING(IGGetBarcodeReaderMaximumBarcodes, IGSetBarcodeReaderMaximumBarcodes, maximum)
+SETTING(IGGetBarcodeReaderInkColor, IGSetBarcodeReaderInkColor, ink)
+SETTING(IGGetBarcodeReaderNoControlChars, IGSetBarcodeReaderNoControlChars, controlChars)
+SETTING(IGGetBarcodeReaderOrientation, IGSetBarcodeReaderOrientation, orientation)
+SETTING(IGGetBarcodeReaderReturnPossibleBarcode, IGSetBarcodeReaderReturnPossibleBarcode, possible)
+SETTING(IGGetBarcodeReaderOptimizationOnCPU, IGSetBarcodeReaderOptimizationOnCPU, cpu)
+SETTING(IGGetAustralianPostBarcodeReaderCustomDecodeType, IGSetAustralianPostBarcodeReaderCustomDecodeType, australianPost)
+SETTING(IGGetBarcodeReaderScanDistance, IGSetBarcodeReaderScanDistance, scanDistance)
 
 EXPORT int IGGetBarcodeReaderAoIRect(void* h, int* left, int* top, int* width, int* height)
 {
@@ -426,10 +426,8 @@ EXPORT int IGProcessResourceEx(void* h, int height, int width, int stride, int n
 				continue;
 
 			// The type bit: the plain symbology when it is enabled, else its extended form.
-			const Symbology* sym = nullptr;
-			for (const Symbology& candidate : symbologies)
-				if (candidate.format == r.format() && (s.types & candidate.bit) && !sym)
-					sym = &candidate;
+			const Symbology* sym = std::find_if(std::begin(symbologies), std::end(symbologies),
+				[&](const Symbology& candidate) { return candidate.format == r.format() && (s.types & candidate.bit); });
 
 			Found f;
 			auto pos = r.position();
