@@ -66,6 +66,19 @@ namespace ImageGear.Barcode.Tests
 				writer.ErrorCorrectionLevel = ImGearBarcodePDF417ErrorCorrectionLevel.ErrorCorrectionAuto;
 				writer.Create();
 				Assert.Equal(ImGearBarcodePDF417ErrorCorrectionLevel.ErrorCorrection2, writer.ErrorCorrectionLevelUsed);
+
+				writer.BarcodeValue = "PDF417 text, made for the check: 0123456789";
+				writer.Rows = 10;
+				writer.Columns = 5;
+				image = writer.Create();
+				Assert.Equal(10, writer.RowsCreated);
+				Assert.Equal(5, writer.ColumnsCreated);
+				result = Assert.Single(barcode.Reader.Analyze(Pages.Load(image)));
+				Assert.Equal(Notice + "PDF417 text, made for the check: 0123456789", result.BarcodeValue);
+
+				writer.Rows = 3;
+				writer.Columns = 1;
+				Assert.Equal("BarcodeNotEncodable", Assert.Throws<ImGearException>(() => writer.Create()).Message);
 			}
 		}
 
