@@ -117,7 +117,7 @@ namespace Internals
 				// Only the call that raises the count to 1 attempts a load; later callers just get
 				// the current Worker_Loaded value. Because the count is raised before loading, a
 				// first load that throws is not retried by later calls.
-				if((LoadCount = LoadCount + 1) == 1) 
+				if(Interlocked.Increment(ref LoadCount) == 1) 
 				{
 					StringBuilder systemWorkerPath = new StringBuilder(Environment.SystemDirectory);
 					string dir2 = new string(Path.DirectorySeparatorChar, 1);
@@ -170,7 +170,7 @@ namespace Internals
 					dllManifestName = calling.GetName().Name;
 				}
 
-				string dllManifestExtension = dllNameParam.ToUpper(CultureInfo.CurrentCulture);
+				string dllManifestExtension = dllNameParam.ToUpper(CultureInfo.InvariantCulture);
 				dllManifestExtension = System.IO.Path.ChangeExtension(dllManifestExtension, "DLL");
 				dllManifestName = dllManifestName + "." + dllManifestExtension;
 			}
@@ -395,6 +395,9 @@ namespace Internals
 					}
 					catch (System.IO.IOException)
 					{
+						// The write handle is closed, so the retry can open and check the file.
+						if (fstrm_net != null)
+							fstrm_net.Close();
 						// Sleep, then retry
 						System.Threading.Thread.Sleep(retry_delay);
 						continue;

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq;
@@ -131,6 +132,27 @@ namespace ImageGear.Barcode.Tests
 				ImGearPage argb = Pages.Load(Pages.Join(PixelFormat.Format32bppArgb, image));
 				Assert.Equal(32, argb.DIB.BitDepth);
 				Assert.Equal(ImGearBarcodeType.Code39Barcode, Assert.Single(barcode.Reader.Analyze(argb)).BarcodeType);
+			}
+		}
+
+		[Fact]
+		public void RepeatedScansReleaseTheBitmapsTheyMake()
+		{
+			using (ImGearBarcode barcode = new ImGearBarcode())
+			{
+				Bitmap image = new Bitmap(2000, 2000, PixelFormat.Format24bppRgb);
+				using (Graphics graphics = Graphics.FromImage(image))
+					graphics.Clear(Color.White);
+				ImGearPage page = Pages.Load(image);
+				barcode.Reader.Analyze(page);
+
+				// Each scan copies the page into a 12 MB bitmap; ten copies kept would pass the bound.
+				Process process = Process.GetCurrentProcess();
+				long before = process.WorkingSet64;
+				for (int scan = 0; scan < 10; scan++)
+					Assert.Empty(barcode.Reader.Analyze(page));
+				process.Refresh();
+				Assert.InRange(process.WorkingSet64 - before, long.MinValue, 60L << 20);
 			}
 		}
 

@@ -1074,24 +1074,24 @@ namespace ImageGear.Barcode {
             // Pages at 1, 8 or 24 bits per pixel are saved straight to a bitmap. These are the
             // only pixel formats ProcessResource accepts.
             if (page.DIB.BitDepth == 1) {
-                bmp = ImGearFileFormats.SaveToBitmap(page, false);
-                return ProcessResource(bmp);
+                using (bmp = ImGearFileFormats.SaveToBitmap(page, false))
+                    return ProcessResource(bmp);
             }
             else if (page.DIB.BitDepth == 8) {
-                bmp = ImGearFileFormats.SaveToBitmap(page, false);
-                return ProcessResource(bmp);
+                using (bmp = ImGearFileFormats.SaveToBitmap(page, false))
+                    return ProcessResource(bmp);
             }
             else if (page.DIB.BitDepth == 24) {
-                bmp = ImGearFileFormats.SaveToBitmap(page, false);
-                return ProcessResource(bmp);
+                using (bmp = ImGearFileFormats.SaveToBitmap(page, false))
+                    return ProcessResource(bmp);
             }
             else {
                 // Any other bit depth goes through the overload that takes the visible rectangle
                 // and bilinear interpolation options, to produce a bitmap ProcessResource can
                 // accept.
                 rect = page.DIB.VisibleRect;
-                bmp = ImGearFileFormats.SaveToBitmap(page, rect, false, null, null, null, ImGearInterpolationOptions.GetDefault(ImGearInterpolations.Bilinear), ImGearOptionsFlags.Normal, ImGearColorRGB.FromArgb(0, 0, 0), 42, 42);
-                return ProcessResource(bmp);
+                using (bmp = ImGearFileFormats.SaveToBitmap(page, rect, false, null, null, null, ImGearInterpolationOptions.GetDefault(ImGearInterpolations.Bilinear), ImGearOptionsFlags.Normal, ImGearColorRGB.FromArgb(0, 0, 0), 42, 42))
+                    return ProcessResource(bmp);
             }
         }
         #endregion

@@ -413,10 +413,10 @@ namespace ImageGear.Barcode
       {
         char valueChar;
         status = BarcodeNativeApi.Ⴓ(handle, resultIndex, charIndex, out valueChar);
+        if (status != 0)
+          ErrorReporter.ThrowMappedError(status);
         barcodeChars.SetValue(valueChar, charIndex);
       }
-      if (status != 0)
-        ErrorReporter.ThrowMappedError(status);
 
       // The licensed path copies exactly Length bytes with no prefix.
       if (ImGearLicense.ႳႨ() == true)
