@@ -161,50 +161,50 @@ namespace Internals
 		[DllImport(Worker)]
 		internal static extern int IGProcessGDIResource(IntPtr reader, IntPtr hBitmap, out int count);
 
-		[DllImport(Worker, EntryPoint = "IGGetBarcodeResultArea")]
-		internal static extern int Ⴓ(IntPtr reader, int index, out int x, out int y, out int width, out int height);
+		[DllImport(Worker)]
+		internal static extern int IGGetBarcodeResultArea(IntPtr reader, int index, out int x, out int y, out int width, out int height);
 
-		[DllImport(Worker, EntryPoint = "IGGetBarcodeResultPoint1")]
-		internal static extern int Ⴅ(IntPtr reader, int index, out int x, out int y);
+		[DllImport(Worker)]
+		internal static extern int IGGetBarcodeResultPoint1(IntPtr reader, int index, out int x, out int y);
 
-		[DllImport(Worker, EntryPoint = "IGGetBarcodeResultPoint2")]
-		internal static extern int Ⴗ(IntPtr reader, int index, out int x, out int y);
+		[DllImport(Worker)]
+		internal static extern int IGGetBarcodeResultPoint2(IntPtr reader, int index, out int x, out int y);
 
-		[DllImport(Worker, EntryPoint = "IGGetBarcodeResultPoint3")]
-		internal static extern int bj(IntPtr reader, int index, out int x, out int y);
+		[DllImport(Worker)]
+		internal static extern int IGGetBarcodeResultPoint3(IntPtr reader, int index, out int x, out int y);
 
-		[DllImport(Worker, EntryPoint = "IGGetBarcodeResultPoint4")]
-		internal static extern int Ⴀ(IntPtr reader, int index, out int x, out int y);
+		[DllImport(Worker)]
+		internal static extern int IGGetBarcodeResultPoint4(IntPtr reader, int index, out int x, out int y);
 
-		[DllImport(Worker, EntryPoint = "IGGetBarcodeResultSkew")]
-		internal static extern int Ⴓ(IntPtr reader, int index, out int skew);
+		[DllImport(Worker)]
+		internal static extern int IGGetBarcodeResultSkew(IntPtr reader, int index, out int skew);
 
-		[DllImport(Worker, EntryPoint = "IGGetBarcodeResultConfidence")]
-		internal static extern int Ⴅ(IntPtr reader, int index, out int confidence);
+		[DllImport(Worker)]
+		internal static extern int IGGetBarcodeResultConfidence(IntPtr reader, int index, out int confidence);
 
-		[DllImport(Worker, EntryPoint = "IGGetBarcodeResultCheckSumValid")]
-		internal static extern int bj(IntPtr reader, int index, out int valid);
+		[DllImport(Worker)]
+		internal static extern int IGGetBarcodeResultCheckSumValid(IntPtr reader, int index, out int valid);
 
-		[DllImport(Worker, EntryPoint = "IGGetBarcodeResultCheckSumChars")]
-		internal static extern int Ⴗ(IntPtr reader, int index, out int count);
+		[DllImport(Worker)]
+		internal static extern int IGGetBarcodeResultCheckSumChars(IntPtr reader, int index, out int count);
 
-		[DllImport(Worker, EntryPoint = "IGGetBarcodeResultLength")]
-		internal static extern int Ⴄ(IntPtr reader, int index, out int length);
+		[DllImport(Worker)]
+		internal static extern int IGGetBarcodeResultLength(IntPtr reader, int index, out int length);
 
-		[DllImport(Worker, EntryPoint = "IGGetBarcodeResultType")]
-		internal static extern int Ⴈ(IntPtr reader, int index, out int type);
+		[DllImport(Worker)]
+		internal static extern int IGGetBarcodeResultType(IntPtr reader, int index, out int type);
 
-		[DllImport(Worker, EntryPoint = "IGGetBarcodeResultValue")]
-		internal static extern int Ⴜ(IntPtr reader, int index, out IntPtr value);
+		[DllImport(Worker)]
+		internal static extern int IGGetBarcodeResultValue(IntPtr reader, int index, out IntPtr value);
 
-		[DllImport(Worker, EntryPoint = "IGGetBarcodeResultChar", CharSet = CharSet.Unicode)]
-		internal static extern int Ⴓ(IntPtr reader, int index, int charIndex, out char value);
+		[DllImport(Worker, CharSet = CharSet.Unicode)]
+		internal static extern int IGGetBarcodeResultChar(IntPtr reader, int index, int charIndex, out char value);
 
-		[DllImport(Worker, EntryPoint = "IGGetBarcodeResultByte")]
-		internal static extern int Ⴈ(IntPtr reader, int index, int byteIndex, out byte value);
+		[DllImport(Worker)]
+		internal static extern int IGGetBarcodeResultByte(IntPtr reader, int index, int byteIndex, out byte value);
 
-		[DllImport(Worker, EntryPoint = "IGGetBarcodeResultName")]
-		internal static extern int Ⴍ(IntPtr reader, int index, out IntPtr name);
+		[DllImport(Worker)]
+		internal static extern int IGGetBarcodeResultName(IntPtr reader, int index, out IntPtr name);
 
 		#endregion
 

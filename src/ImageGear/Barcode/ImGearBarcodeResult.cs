@@ -226,7 +226,7 @@ namespace ImageGear.Barcode
       int height;
       // Each native call returns zero on success. Any other status is turned into an exception, so
       // Decode stops at the first failure and leaves later fields unset.
-      status = BarcodeNativeApi.Ⴓ(handle, resultIndex,
+      status = BarcodeNativeApi.IGGetBarcodeResultArea(handle, resultIndex,
           out x, out y, out width, out height);
       if (status != 0)
         ErrorReporter.ThrowMappedError(status);
@@ -236,7 +236,7 @@ namespace ImageGear.Barcode
       area = new ImGearRectangle(x, y, width, height);
 
       int point1X, point1Y;
-      status = BarcodeNativeApi.Ⴅ(handle, resultIndex,
+      status = BarcodeNativeApi.IGGetBarcodeResultPoint1(handle, resultIndex,
           out point1X, out point1Y);
 
       if (status != 0)
@@ -244,49 +244,49 @@ namespace ImageGear.Barcode
       point1 = new ImGearPoint(point1X, point1Y);
 
       int point2X, point2Y;
-      status = BarcodeNativeApi.Ⴗ(handle, resultIndex, out point2X, out point2Y);
+      status = BarcodeNativeApi.IGGetBarcodeResultPoint2(handle, resultIndex, out point2X, out point2Y);
       if (status != 0)
         ErrorReporter.ThrowMappedError(status);
       point2 = new ImGearPoint(point2X, point2Y);
 
       int point3X, point3Y;
-      status = BarcodeNativeApi.bj(handle, resultIndex, out point3X, out point3Y);
+      status = BarcodeNativeApi.IGGetBarcodeResultPoint3(handle, resultIndex, out point3X, out point3Y);
       if (status != 0)
         ErrorReporter.ThrowMappedError(status);
       point3 = new ImGearPoint(point3X, point3Y);
 
       int point4X, point4Y;
-      status = BarcodeNativeApi.Ⴀ(handle, resultIndex, out point4X, out point4Y);
+      status = BarcodeNativeApi.IGGetBarcodeResultPoint4(handle, resultIndex, out point4X, out point4Y);
       if (status != 0)
         ErrorReporter.ThrowMappedError(status);
       point4 = new ImGearPoint(point4X, point4Y);
 
-      status = BarcodeNativeApi.Ⴓ(handle, resultIndex, out skew);
+      status = BarcodeNativeApi.IGGetBarcodeResultSkew(handle, resultIndex, out skew);
       if (status != 0)
         ErrorReporter.ThrowMappedError(status);
 
-      status = BarcodeNativeApi.Ⴅ(handle, resultIndex, out confidence);
+      status = BarcodeNativeApi.IGGetBarcodeResultConfidence(handle, resultIndex, out confidence);
       if (status != 0)
         ErrorReporter.ThrowMappedError(status);
 
       int checkSumValid;
-      status = BarcodeNativeApi.bj(handle, resultIndex, out checkSumValid);
+      status = BarcodeNativeApi.IGGetBarcodeResultCheckSumValid(handle, resultIndex, out checkSumValid);
       if (status != 0)
         ErrorReporter.ThrowMappedError(status);
       // The native side reports the checksum result as an integer, and any nonzero value counts as
       // valid.
       isCheckSumValid = (checkSumValid != 0);
 
-      status = BarcodeNativeApi.Ⴗ(handle, resultIndex, out numberCheckSumChars);
+      status = BarcodeNativeApi.IGGetBarcodeResultCheckSumChars(handle, resultIndex, out numberCheckSumChars);
       if (status != 0)
         ErrorReporter.ThrowMappedError(status);
 
-      status = BarcodeNativeApi.Ⴄ(handle, resultIndex, out length);
+      status = BarcodeNativeApi.IGGetBarcodeResultLength(handle, resultIndex, out length);
       if (status != 0)
         ErrorReporter.ThrowMappedError(status);
 
       int nativeType;
-      status = BarcodeNativeApi.Ⴈ(handle, resultIndex, out nativeType);
+      status = BarcodeNativeApi.IGGetBarcodeResultType(handle, resultIndex, out nativeType);
       if (status != 0)
         ErrorReporter.ThrowMappedError(status);
 
@@ -393,7 +393,7 @@ namespace ImageGear.Barcode
       }
 
       IntPtr valuePtr;
-      status = BarcodeNativeApi.Ⴜ(handle, resultIndex, out valuePtr);
+      status = BarcodeNativeApi.IGGetBarcodeResultValue(handle, resultIndex, out valuePtr);
       if (status != 0)
         ErrorReporter.ThrowMappedError(status);
 
@@ -412,7 +412,7 @@ namespace ImageGear.Barcode
       for (int charIndex = 0; charIndex < length; ++charIndex)
       {
         char valueChar;
-        status = BarcodeNativeApi.Ⴓ(handle, resultIndex, charIndex, out valueChar);
+        status = BarcodeNativeApi.IGGetBarcodeResultChar(handle, resultIndex, charIndex, out valueChar);
         if (status != 0)
           ErrorReporter.ThrowMappedError(status);
         barcodeChars.SetValue(valueChar, charIndex);
@@ -425,7 +425,7 @@ namespace ImageGear.Barcode
         for (int byteIndex = 0; byteIndex < length; byteIndex++)
         {
           Byte valueByte;
-          status = BarcodeNativeApi.Ⴈ(handle, resultIndex, byteIndex, out valueByte);
+          status = BarcodeNativeApi.IGGetBarcodeResultByte(handle, resultIndex, byteIndex, out valueByte);
           if (status != 0)
             ErrorReporter.ThrowMappedError(status);
           else
@@ -446,7 +446,7 @@ namespace ImageGear.Barcode
         for (int byteIndex = 0; byteIndex < length; byteIndex++)
         {
           Byte valueByte;
-          status = BarcodeNativeApi.Ⴈ(handle, resultIndex, byteIndex, out valueByte);
+          status = BarcodeNativeApi.IGGetBarcodeResultByte(handle, resultIndex, byteIndex, out valueByte);
           if (status != 0)
             ErrorReporter.ThrowMappedError(status);
           else
@@ -455,7 +455,7 @@ namespace ImageGear.Barcode
       }
 
       IntPtr namePtr;
-      status = BarcodeNativeApi.Ⴍ(handle, resultIndex, out namePtr);
+      status = BarcodeNativeApi.IGGetBarcodeResultName(handle, resultIndex, out namePtr);
       if (status != 0)
         ErrorReporter.ThrowMappedError(status);
       barcodeName = Marshal.PtrToStringAnsi(namePtr);
