@@ -47,14 +47,14 @@ namespace Internals
 		/// <summary>
 		/// Full path and filename of the extracted worker DLL.
 		/// </summary>
-		private static string _AssemblyPath;
+		private static string _WorkerPath;
 
 		private static IntPtr _dllPointer = IntPtr.Zero;
 		private static bool Worker_Loaded = false;
 		private static int LoadCount = 0;
 		private static int DLL_buffer_len = 512000;
 
-		private static byte[] wav = new byte[]{0, 255, 139, 1, 69, 3, 128, 232, 2, 102, 137, 8, 38, 4, 103, 5, 131, 119, 16, 80, 195, 205, 10, 118, 15, 203, 6, 144, 12, 192, 11, 235, 133, 183, 233, 161, 85, 71, 199, 20, 117, 240, 116, 70, 9, 32, 24, 136, 7, 76, 86, 236, 138, 141, 196, 193, 28, 94, 49, 224, 14, 184, 248, 59, 64, 63, 254, 208, 194, 114, 125, 129, 68, 82, 106, 182, 36, 228, 87, 216, 31, 13, 93, 30, 142, 95, 22, 252, 52, 229, 17, 160, 210, 48, 250, 51, 18, 200, 140, 101, 148, 43, 198, 126, 83, 220, 50, 53, 26, 100, 21, 25, 124, 56, 78, 244, 176, 81, 211, 115, 91, 163, 41, 40, 77, 61, 130, 88, 246, 201, 202, 54, 44, 57, 120, 247, 226, 132, 209, 112, 90, 19, 104, 212, 251, 154, 108, 243, 189, 33, 204, 180, 105, 62, 46, 96, 66, 60, 152, 110, 29, 84, 179, 164, 219, 37, 178, 165, 111, 45, 225, 97, 73, 149, 92, 89, 109, 234, 242, 23, 214, 188, 74, 168, 218, 239, 58, 55, 253, 34, 134, 42, 65, 99, 123, 156, 238, 249, 72, 127, 146, 67, 227, 107, 122, 185, 186, 98, 230, 121, 79, 241, 217, 47, 222, 167, 191, 75, 245, 206, 113, 215, 237, 150, 174, 172, 162, 157, 207, 197, 27, 175, 170, 190, 177, 135, 181, 187, 223, 166, 153, 145, 39, 231, 221, 158, 35, 169, 147, 173, 143, 213, 155, 159, 171, 151};
+		private static byte[] unpackTable = new byte[]{0, 255, 139, 1, 69, 3, 128, 232, 2, 102, 137, 8, 38, 4, 103, 5, 131, 119, 16, 80, 195, 205, 10, 118, 15, 203, 6, 144, 12, 192, 11, 235, 133, 183, 233, 161, 85, 71, 199, 20, 117, 240, 116, 70, 9, 32, 24, 136, 7, 76, 86, 236, 138, 141, 196, 193, 28, 94, 49, 224, 14, 184, 248, 59, 64, 63, 254, 208, 194, 114, 125, 129, 68, 82, 106, 182, 36, 228, 87, 216, 31, 13, 93, 30, 142, 95, 22, 252, 52, 229, 17, 160, 210, 48, 250, 51, 18, 200, 140, 101, 148, 43, 198, 126, 83, 220, 50, 53, 26, 100, 21, 25, 124, 56, 78, 244, 176, 81, 211, 115, 91, 163, 41, 40, 77, 61, 130, 88, 246, 201, 202, 54, 44, 57, 120, 247, 226, 132, 209, 112, 90, 19, 104, 212, 251, 154, 108, 243, 189, 33, 204, 180, 105, 62, 46, 96, 66, 60, 152, 110, 29, 84, 179, 164, 219, 37, 178, 165, 111, 45, 225, 97, 73, 149, 92, 89, 109, 234, 242, 23, 214, 188, 74, 168, 218, 239, 58, 55, 253, 34, 134, 42, 65, 99, 123, 156, 238, 249, 72, 127, 146, 67, 227, 107, 122, 185, 186, 98, 230, 121, 79, 241, 217, 47, 222, 167, 191, 75, 245, 206, 113, 215, 237, 150, 174, 172, 162, 157, 207, 197, 27, 175, 170, 190, 177, 135, 181, 187, 223, 166, 153, 145, 39, 231, 221, 158, 35, 169, 147, 173, 143, 213, 155, 159, 171, 151};
 
 		private const ushort PROCESSOR_ARCHITECTURE_INTEL = 0;
 		private const ushort PROCESSOR_ARCHITECTURE_AMD64 = 9;
@@ -98,9 +98,9 @@ namespace Internals
 			}
 
 			// The message carries the assembly name and the raw architecture number.
-			AssemblyName Myname = Assembly.GetExecutingAssembly().GetName();
-			string miss = StringDecryptor.GetString(2139348529) + Myname.Name + StringDecryptor.GetString(2139348528) + sysInfo.ProcessorArchitecture.ToString();
-			throw new PlatformNotSupportedException(miss);
+			AssemblyName assemblyName = Assembly.GetExecutingAssembly().GetName();
+			string message = StringDecryptor.GetString(2139348529) + assemblyName.Name + StringDecryptor.GetString(2139348528) + sysInfo.ProcessorArchitecture.ToString();
+			throw new PlatformNotSupportedException(message);
 		}
 		#endregion
 
@@ -120,16 +120,16 @@ namespace Internals
 				if(Interlocked.Increment(ref LoadCount) == 1) 
 				{
 					StringBuilder systemWorkerPath = new StringBuilder(Environment.SystemDirectory);
-					string dir2 = new string(Path.DirectorySeparatorChar, 1);
-					if (!systemWorkerPath.ToString().EndsWith(dir2)) 
-						systemWorkerPath.Append(dir2);
+					string directorySeparator = new string(Path.DirectorySeparatorChar, 1);
+					if (!systemWorkerPath.ToString().EndsWith(directorySeparator)) 
+						systemWorkerPath.Append(directorySeparator);
 					systemWorkerPath.Append("IG19BCW.DLL");
 					// If the named DLL exists in the system directory, nothing is extracted and
 					// Worker_Loaded stays false.
 					if(!File.Exists(systemWorkerPath.ToString()) && !Worker_Loaded )
 					{
 						Worker_Inner_Load(dllName, workerSubdirectory, dllManifestName);
-						ModuleRegistrar.BarcodeWorkerLoadFailed(GetLoadedPath(), _dllPointer);
+						ModuleRegistrar.BarcodeWorkerLoaded(GetLoadedPath(), _dllPointer);
 						Worker_Loaded = true;
 					}
 				}
@@ -148,7 +148,7 @@ namespace Internals
 
 		internal string GetLoadedPath()
 		{
-			return _AssemblyPath;
+			return _WorkerPath;
 		}
 
 
@@ -201,7 +201,7 @@ namespace Internals
 			// unpacked size and a 32-bit value, 28 bytes in all. Without the signature the stream
 			// is rewound and copied as-is.
 			dllHeader.Sig = br.ReadUInt32();
-			if( dllHeader.Sig == (uint)0x004D5353 )
+			if( dllHeader.Sig == 0x004D5353 )
 			{
 				headerParsed = true;
 				dllHeader.Name = br.ReadBytes(12);
@@ -217,85 +217,84 @@ namespace Internals
 
 			string directorySeparator = new string(Path.DirectorySeparatorChar, 1);
 
-			string overrideCheck = string.Empty;
+			string workerDirectory = string.Empty;
 			try
 			{
-				StringBuilder regkey = new StringBuilder(516);
+				StringBuilder iniFile = new StringBuilder(516);
 				// An ini file in the executable's folder may name the worker folder under section
 				// "system", key "Imageloc". A trailing separator is dropped so later joins do not
 				// double it.
-				if (GetModuleFileName(IntPtr.Zero, regkey, 516) > 0)
+				if (GetModuleFileName(IntPtr.Zero, iniFile, 516) > 0)
 				{
-					int slashPosition = regkey.ToString().LastIndexOf(System.IO.Path.DirectorySeparatorChar);
+					int slashPosition = iniFile.ToString().LastIndexOf(System.IO.Path.DirectorySeparatorChar);
 
 					if (slashPosition > 0)
 					{
-						int length = regkey.Length;
-						regkey.Remove(slashPosition, length - slashPosition);
-						regkey.Append("\\Drarivan\\ImageGear\\Predefined");
+						int length = iniFile.Length;
+						iniFile.Remove(slashPosition, length - slashPosition);
+						iniFile.Append("\\Drarivan\\ImageGear\\Predefined");
 
 						StringBuilder path = new StringBuilder(516);
-						if (GetPrivateProfileString("system", "Imageloc", string.Empty, path, 516, regkey.ToString()) > 0 && path.Length > 0)
+						if (GetPrivateProfileString("system", "Imageloc", string.Empty, path, 516, iniFile.ToString()) > 0 && path.Length > 0)
 						{
 							if (path[path.Length - 1] == System.IO.Path.DirectorySeparatorChar)
 								path.Remove(path.Length - 1, 1);
-							overrideCheck = path.ToString();
+							workerDirectory = path.ToString();
 						}
 					}
 				}
 			}
 			catch {} /* Failed. Swallow the exception so that we revert to the original logic. */
 
-			if (overrideCheck.Length == 0)
+			if (workerDirectory.Length == 0)
 			{
-				bool unixType = false;
+				bool useTempPath = false;
 
 				try 
 				{
 					// On NT 5 and later the temp folder is the base; otherwise the common
 					// application data folder is used. If either lookup leaves the base empty, the
 					// Windows directory is used instead.
-					unixType = Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major > 4;
+					useTempPath = Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major > 4;
 
-					if (unixType)
+					if (useTempPath)
 					{
-						overrideCheck = System.IO.Path.GetTempPath();
+						workerDirectory = System.IO.Path.GetTempPath();
 					}
 					else
 					{
-						overrideCheck = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+						workerDirectory = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 					}
 				}
 				catch {}
-				if (overrideCheck.Length == 0)
+				if (workerDirectory.Length == 0)
 				{
-					StringBuilder retval= new StringBuilder(516);
-					GetWindowsDirectory(retval, 516);
-					overrideCheck = retval.ToString();
+					StringBuilder windowsDirectory= new StringBuilder(516);
+					GetWindowsDirectory(windowsDirectory, 516);
+					workerDirectory = windowsDirectory.ToString();
 				}
-				if (unixType)
+				if (useTempPath)
 				{
 					// This expands short 8.3 names that the temp path may contain.
-					StringBuilder regkeybuffer= new StringBuilder(516);
-					GetLongPathName(overrideCheck, regkeybuffer, 516 );
-					overrideCheck = regkeybuffer.ToString();
+					StringBuilder longPath= new StringBuilder(516);
+					GetLongPathName(workerDirectory, longPath, 516 );
+					workerDirectory = longPath.ToString();
 				}
-				overrideCheck = System.IO.Path.Combine(overrideCheck, "Drarivan\\ImageGear\\19\\Workers\\");
+				workerDirectory = System.IO.Path.Combine(workerDirectory, "Drarivan\\ImageGear\\19\\Workers\\");
 
-				if (!overrideCheck.EndsWith(directorySeparator))
-					overrideCheck += directorySeparator;
+				if (!workerDirectory.EndsWith(directorySeparator))
+					workerDirectory += directorySeparator;
 
-				string ver = workerSubdirectory;
-				overrideCheck += ver;
+				workerDirectory += workerSubdirectory;
 			}
 			// If 64 bit windows, put the DLLs into a 64 subdirectory                                                  
 			if (IntPtr.Size == 8)                                                                                     
 			{                                                                                                         
-				overrideCheck = overrideCheck + directorySeparator + "64";                                           
+				workerDirectory = workerDirectory + directorySeparator + "64";                                           
 			}                                                                                                         
 			// With temp base T, subdirectory "x" and a 64-bit process, the file lands in T plus
 			// the fixed folder chain, then "Workers\x\64\" and the DLL name.
-			_AssemblyPath = overrideCheck + directorySeparator + dllNameParam;
+			_WorkerPath = workerDirectory + directorySeparator + dllNameParam;
 
 			byte[] workerImage;
 			if (!headerParsed)
@@ -319,7 +318,7 @@ namespace Internals
 			}
 			else
 			{
-				byte[] dllS = new byte[(int)dllStream.Length];
+				byte[] packedDll = new byte[(int)dllStream.Length];
 				// UPSize fixes the output size, and UnpackDLL fails unless it fills this buffer
 				// exactly.
 				byte[] unpackedDll = new byte[(int)dllHeader.UPSize];
@@ -327,13 +326,13 @@ namespace Internals
 				int pos = 0;
 				while (length > 0)
 				{
-					int cnt = dllStream.Read(dllS, pos, length);
+					int cnt = dllStream.Read(packedDll, pos, length);
 					if (cnt == 0)
 						break;
 					pos += cnt;
 					length -= cnt;
 				}
-				if (!UnpackDLL(dllS, unpackedDll))
+				if (!UnpackDLL(packedDll, unpackedDll))
 				{
 					StringBuilder errorBuild = new StringBuilder(2056);
 					errorBuild.Append("Failed to unpack DLL: ");
@@ -343,8 +342,8 @@ namespace Internals
 				workerImage = unpackedDll;
 			}
 
-			Stream fstrm_native = null;
-			Stream fstrm_net = null;
+			Stream readStream = null;
+			Stream writeStream = null;
 
 			// Up to 100 attempts, 100 ms apart, allow for other processes creating or writing the
 			// same file at the same time.
@@ -355,14 +354,14 @@ namespace Internals
 
 				try
 				{
-					fstrm_native = File.Open(_AssemblyPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+					readStream = File.Open(_WorkerPath, FileMode.Open, FileAccess.Read, FileShare.Read);
 					// An existing file is reused only if it is byte-identical to the image.
 					// Otherwise it is deleted, and the next pass writes a fresh copy.
-					if (!ContentMatches(fstrm_native, workerImage))
+					if (!ContentMatches(readStream, workerImage))
 					{
-						fstrm_native.Close();
-						fstrm_native = null;
-						File.Delete(_AssemblyPath);
+						readStream.Close();
+						readStream = null;
+						File.Delete(_WorkerPath);
 						continue;
 					}
 				}
@@ -370,14 +369,14 @@ namespace Internals
 				{
 					try
 					{
-						Directory.CreateDirectory(overrideCheck);
+						Directory.CreateDirectory(workerDirectory);
 						continue;
 					}
 					catch (System.IO.IOException)
 					{
 						System.Threading.Thread.Sleep(retry_delay);
 						//ignore if directory creation fails, somebody else created it
-						if (Directory.Exists(overrideCheck))
+						if (Directory.Exists(workerDirectory))
 							continue;
 						else
 							throw;
@@ -390,14 +389,14 @@ namespace Internals
 					{
 						// CreateNew fails if another process created the file first. The retry
 						// then opens that file and compares its content.
-						fstrm_net = File.Open(_AssemblyPath, FileMode.CreateNew, FileAccess.Write, FileShare.None);
-						fstrm_net.Write(workerImage, 0, workerImage.Length);
+						writeStream = File.Open(_WorkerPath, FileMode.CreateNew, FileAccess.Write, FileShare.None);
+						writeStream.Write(workerImage, 0, workerImage.Length);
 					}
 					catch (System.IO.IOException)
 					{
 						// The write handle is closed, so the retry can open and check the file.
-						if (fstrm_net != null)
-							fstrm_net.Close();
+						if (writeStream != null)
+							writeStream.Close();
 						// Sleep, then retry
 						System.Threading.Thread.Sleep(retry_delay);
 						continue;
@@ -409,15 +408,15 @@ namespace Internals
 					System.Threading.Thread.Sleep(retry_delay);
 					continue;
 				}
-				if (fstrm_net != null)
-					fstrm_net.Close();
+				if (writeStream != null)
+					writeStream.Close();
 
 				// The write stream is closed first so the file is complete on disk. The read
 				// handle, shared for reading only, is held until after the load.
-				_dllPointer = LoadLibrary(_AssemblyPath); // will load an already loaded DLL
+				_dllPointer = LoadLibrary(_WorkerPath); // will load an already loaded DLL
 
-				if (fstrm_native != null)
-					fstrm_native.Close();
+				if (readStream != null)
+					readStream.Close();
 
 				if (_dllPointer != IntPtr.Zero)
 					break;
@@ -427,7 +426,7 @@ namespace Internals
 			if (_dllPointer == IntPtr.Zero)
 			{
 				string message = "Could not load dll file: ";
-				message += _AssemblyPath;
+				message += _WorkerPath;
 				throw new Drarivan.Loader.Net.WorkerLoaderException(message);
 			}
 		}
@@ -468,7 +467,7 @@ namespace Internals
 				// single byte coded through the table
 				if (controlByte < 0xC0)
 				{
-					unpackedDLLBytes[unpackedPosition++] = wav[controlByte];
+					unpackedDLLBytes[unpackedPosition++] = unpackTable[controlByte];
 					continue;
 				}
 
@@ -608,9 +607,7 @@ namespace Internals
 				default: 
 					// An unmapped number is formatted with invariant-culture digits and reported
 					// under id 9500.
-					CultureInfo ic = new CultureInfo("");
-					string ECode = ErrorDispId.ToString(ic);
-					ImGearException.ThrowError((ImGearErrorCodes)48, "Unknown worker error: " + ECode, 9500); 
+					ImGearException.ThrowError((ImGearErrorCodes)48, "Unknown worker error: " + ErrorDispId.ToString(CultureInfo.InvariantCulture), 9500); 
 					return;
 			}
 			ImGearException.ThrowError(Errorcode, message, dispId);

@@ -13,7 +13,7 @@ namespace Internals
 		/// <summary>
 		/// Called once the worker is loaded, with the path it was loaded from and its module handle.
 		/// </summary>
-		internal static void BarcodeWorkerLoadFailed(string path, IntPtr module)
+		internal static void BarcodeWorkerLoaded(string path, IntPtr module)
 		{
 			lock (typeof(ModuleRegistrar))
 			{
