@@ -19,13 +19,13 @@ namespace ImageGear.Barcode
 
         ImGearBarcodeWriter barcodeWriter;
         ImGearBarcodeReader barcodeReader;
-        NativeSession barcodeProperties;
+        NativeSession session;
         [SuppressMessage("Microsoft.Reliability", "CA2006:UseSafeHandleToEncapsulateNativeResources", Justification = "Internal, keeping consistant with Barcode Xpress")]
         IntPtr licenseHdlAllFeatures;
         [SuppressMessage("Microsoft.Reliability", "CA2006:UseSafeHandleToEncapsulateNativeResources", Justification = "Internal, keeping consistant with Barcode Xpress")]
         IntPtr licenseHdl;
         [SuppressMessage("Microsoft.Reliability", "CA2006:UseSafeHandleToEncapsulateNativeResources", Justification = "Internal, keeping consistant with Barcode Xpress")]
-        IntPtr tempHdl;
+        IntPtr toolkitHdl;
 
         /// <summary>
         /// Constructs a new instance of this class.
@@ -36,7 +36,7 @@ namespace ImageGear.Barcode
             BarcodeNativeApi.Initialize();
             // Every native call returns zero on success; any other code is turned into a managed
             // exception, so a failed open stops construction here.
-            vRet = BarcodeNativeApi.OpenToolkitLibrary(out tempHdl, StringDecryptor.GetString(2139348513), 0);
+            vRet = BarcodeNativeApi.OpenToolkitLibrary(out toolkitHdl, StringDecryptor.GetString(2139348513), 0);
             if (vRet != 0)
             {
                 ErrorReporter.ThrowMappedError(vRet);
@@ -45,7 +45,7 @@ namespace ImageGear.Barcode
             // The same handle is stored in both licenseHdl and barcodeHandle, so later calls
             // through either field reach one native object. It is assigned before the error check,
             // so a failed transfer can leave a value in it.
-            vRet = BarcodeNativeApi.ImGBarcodeTransferToHdl(tempHdl, out licenseHdl);
+            vRet = BarcodeNativeApi.ImGBarcodeTransferToHdl(toolkitHdl, out licenseHdl);
             barcodeHandle = licenseHdl;
             if (vRet != 0)
             {
@@ -85,11 +85,11 @@ namespace ImageGear.Barcode
             // The delegate is kept in a field so the garbage collector cannot reclaim it while
             // native code still holds the callback pointer.
             errorCallback = new BarcodeNativeApi.NativeCallback(IsValidHandle);
-            BarcodeNativeApi.ImGWorkLoaderSetErrorCallback(tempHdl, errorCallback, 17);
+            BarcodeNativeApi.ImGWorkLoaderSetErrorCallback(toolkitHdl, errorCallback, 17);
 
             // Runs after activation and after the callback is set, so both are in place when the
             // unlocked instance is created.
-            vRet = BarcodeNativeApi.ImGBarcodeCreateFromUnlocked(tempHdl, out licenseHdlAllFeatures);
+            vRet = BarcodeNativeApi.ImGBarcodeCreateFromUnlocked(toolkitHdl, out licenseHdlAllFeatures);
             if (vRet != 0)
             {
                 ErrorReporter.ThrowMappedError(vRet);
@@ -97,7 +97,7 @@ namespace ImageGear.Barcode
 
             // The session and reader wrap the same native handle. The writer receives this object
             // instead, so it can query the handle and license itself.
-            barcodeProperties = new NativeSession(barcodeHandle);
+            session = new NativeSession(barcodeHandle);
             barcodeWriter = new ImGearBarcodeWriter(this);
             barcodeReader = new ImGearBarcodeReader(barcodeHandle);
         }
@@ -148,11 +148,11 @@ namespace ImageGear.Barcode
         /// Gets the native session of the current instance.
         /// </summary>
         [Browsable(false)]
-        internal NativeSession Core
+        internal NativeSession Session
         {
             get
             {
-                return barcodeProperties;
+                return session;
             }
         }
 
@@ -161,7 +161,7 @@ namespace ImageGear.Barcode
         /// </summary>
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        internal string Configuration
+        internal string Readers
         {
             get
             {
@@ -195,7 +195,7 @@ namespace ImageGear.Barcode
         /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [Browsable(false)]
-        internal BuildMode Mode
+        internal BuildMode LineScanningAlgorithm
         {
             get
             {
@@ -229,7 +229,7 @@ namespace ImageGear.Barcode
         /// </summary>
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        internal bool Enabled
+        internal bool GlobalRecognitionMode
         {
             get
             {
@@ -358,7 +358,7 @@ namespace ImageGear.Barcode
 
                         // The loader handle is closed only when a barcode handle existed, and only
                         // after the instance is deleted. A throw from the delete skips this close.
-                        vRet = BarcodeNativeApi.ImGBarcodeLicenseClose(tempHdl);
+                        vRet = BarcodeNativeApi.ImGBarcodeLicenseClose(toolkitHdl);
                         if (vRet != 0)
                         {
                             ErrorReporter.ThrowMappedError(vRet);
