@@ -1181,9 +1181,9 @@ namespace ImageGear.Barcode {
             // Results are decoded by index from the native reader after the call. This is why no
             // other scan should run on the same handle between processing and decoding.
             for (index = 0; index < count; index++) {
-                ImGearBarcodeResult t = new ImGearBarcodeResult();
-                t.Decode(_ghandle, index);
-                results.Add(t);
+                ImGearBarcodeResult result = new ImGearBarcodeResult();
+                result.Decode(_ghandle, index);
+                results.Add(result);
             }
 
             return results;

@@ -160,7 +160,7 @@ namespace ImageGear.Barcode
 		{
 			// The barcode type is set first, before the base call and the PDF417-specific setters
 			// run.
-			this.WorkerBarcodeType = 2097152;
+			this.WorkerBarcodeType = (int)ImGearBarcodeType.PDF417Barcode;
 
 			base.LoadWriterParameters();
 
